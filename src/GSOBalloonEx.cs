@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Text;
+using System.Text.RegularExpressions;
 
 public enum EnumBkColorTypeEx{	//渐变背景的颜色分布
 	STANDARD	,//标准(Standard)
@@ -58,9 +59,18 @@ public partial class GSOBalloonEx:IDisposable{
 	internal unsafe GSBalloonEx* m_pBalloon;
 	internal Int32  m_hWnd;
 
+	/// <summary>
+	/// Creates the native balloon for the owner window hWnd; it starts hidden.
+	/// </summary>
+	unsafe public GSOBalloonEx(Int32 hWnd){
+		m_hWnd = hWnd;
+		GSBalloonEx* pBalloon = (GSBalloonEx*)Module1.@new((uint)sizeof(GSBalloonEx));
+		m_pBalloon = pBalloon!=null ? Module1.asw(pBalloon, hWnd) : null;
+	}
+
 	public byte Opaque	//气球不透明度
 	{
-		get { unsafe { if (m_pBalloon!=null) Module1.ass((GSBalloonEx*)(void*)m_pBalloon); return 0; } }
+		get { unsafe { if (m_pBalloon!=null) return Module1.ass((GSBalloonEx*)(void*)m_pBalloon); return 0; } }
 		set { unsafe { if (m_pBalloon!=null) Module1.atb((GSBalloonEx*)(void*)m_pBalloon,value); } }
 	}
 
@@ -87,18 +97,56 @@ public partial class GSOBalloonEx:IDisposable{
 		unsafe { return m_pBalloon!=null ? (Module1.IsWindowVisible((*(Int32*)((byte*)((GSBalloonEx*)(void*)m_pBalloon)+32))) == 0 ? false:true):false; }
 	}
 
+	/// <summary>
+	/// Applies the parameters strText carries and shows its real content at x,y of the owner window.
+	/// </summary>
+	public void ShowBalloon(Int32 x, Int32 y, String strText)
+	{
+		String strContent = ToDefaultString(GetRealContentAndSetParam(strText));
+		unsafe { if (m_pBalloon!=null) fixed(char* pszContent = strContent) Module1.asy(m_pBalloon, x, y, pszContent); }
+	}
+
 	public void SetParam(String strText)
 	{
+		ReadParam(strText, true);
 	}
 
 	public String GetRealContent(String strText)
 	{
-		return "";
+		return ReadParam(strText, false);
 	}
 
 	public String GetRealContentAndSetParam(String strText)
 	{
-		return "";
+		return ReadParam(strText, true);
+	}
+
+	/// <summary>
+	/// Reads the leading &lt;NAME&gt;value&lt;/NAME&gt; parameters of strText (NAME a size, SHOWMODE or
+	/// CONTENTTYPE, without regard to case), applies them to this balloon's parameters when bSet is
+	/// true, and returns the real content after them. A value that does not parse is passed over.
+	/// </summary>
+	private String ReadParam(String strText, bool bSet)
+	{
+		String strNames = String.Join("|", Enum.GetNames(typeof(EnumSizeIndexEx))) + "|SHOWMODE|CONTENTTYPE";
+		Match match = Regex.Match(strText, @"^(?:\s*<(?<name>" + strNames + @")>(?<value>[^<]*)</\k<name>>)*", RegexOptions.IgnoreCase);
+		unsafe {
+			if (bSet && m_pBalloon!=null){
+				GSOBalloonParam param = new GSOBalloonParam(&m_pBalloon->m_param, false);
+				CaptureCollection colNames = match.Groups["name"].Captures, colValues = match.Groups["value"].Captures;
+				for (int i = 0; i < colNames.Count; i++){
+					String strName = colNames[i].Value, strValue = colValues[i].Value;
+					EnumShowModeEx eShowMode; EnumContentTypeEx eContentType; Int32 nValue;
+					if (String.Compare(strName, "SHOWMODE", true) == 0){
+						if (Enum.TryParse(strValue, true, out eShowMode) && Enum.IsDefined(eShowMode)) param.ShowMode = eShowMode;
+					}else if (String.Compare(strName, "CONTENTTYPE", true) == 0){
+						if (Enum.TryParse(strValue, true, out eContentType) && Enum.IsDefined(eContentType)) param.ContentType = eContentType;
+					}else if (Int32.TryParse(strValue, out nValue))
+						param.SetSize(Enum.Parse<EnumSizeIndexEx>(strName, true), nValue);
+				}
+			}
+		}
+		return strText.Substring(match.Length);
 	}
 
 	public void SetCloseButtonColor(System.Drawing.Color color)
