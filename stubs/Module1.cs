@@ -26,7 +26,7 @@ internal unsafe struct GSBalloonParam{
 }
 
 /// <summary>
-/// A balloon window. Every field is 4 bytes wide, so m_hWnd stands at byte 32, where IsVisible reads it.
+/// A balloon window. The eight 4-byte fields before m_hWnd put it at byte 32, where IsVisible reads it.
 /// </summary>
 internal struct GSBalloonEx{
 	internal Int32 m_hWndOwner;
