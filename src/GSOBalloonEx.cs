@@ -257,9 +257,9 @@ public partial class GSOBalloonEx:IDisposable{
 	}
 
 	[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 	{
-		if (A_0)
+		if (bDisposing)
 			this._Finalize();
 		else
 		{

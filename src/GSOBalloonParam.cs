@@ -129,10 +129,10 @@ public class GSOBalloonParam:IDisposable{
 	private unsafe void StartFinalizer(){
 		//只有自动创建的才可删除
 		if(m_bDisposable){
-			GSBalloonParam* symbol = m_pBalloonParam;
-			if(symbol!=null){
-				Module1.asu(symbol);
-				Module1.delete((void*)symbol);
+			GSBalloonParam* pBalloonParam = m_pBalloonParam;
+			if(pBalloonParam!=null){
+				Module1.asu(pBalloonParam);
+				Module1.delete((void*)pBalloonParam);
 			}
 		}
 		//不管自不自动创建，都归 NULL
@@ -140,9 +140,9 @@ public class GSOBalloonParam:IDisposable{
 	}
 	private void __Dtor()	{ StartFinalizer();}
 	[HandleProcessCorruptedStateExceptions]
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 	{
-		if (A_0)
+		if (bDisposing)
 			StartFinalizer();	//用戶代码处理Dispose
 		else
 		{
