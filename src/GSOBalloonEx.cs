@@ -248,12 +248,12 @@ public partial class GSOBalloonEx:IDisposable{
 	/// Releases the native balloon (its window hidden and gone, its strings freed) and its memory.
 	/// m_pBalloon is null afterwards, so every member is silent and a second Dispose does nothing.
 	/// </summary>
-	private void aui(){
+	private void ReleaseBalloon(){
 		unsafe { if (m_pBalloon!=null){ Module1.asx(m_pBalloon); Module1.delete((void*)m_pBalloon); m_pBalloon = null; } }
 	}
 
 	private void _Finalize(){
-		aui();
+		ReleaseBalloon();
 	}
 
 	[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
