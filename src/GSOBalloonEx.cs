@@ -70,15 +70,15 @@ public partial class GSOBalloonEx:IDisposable{
 
 	public byte Opaque	//气球不透明度
 	{
-		get { unsafe { if (m_pBalloon!=null) return Module1.ass((GSBalloonEx*)(void*)m_pBalloon); return 0; } }
-		set { unsafe { if (m_pBalloon!=null) Module1.atb((GSBalloonEx*)(void*)m_pBalloon,value); } }
+		get { unsafe { if (m_pBalloon!=null) return Module1.ass(m_pBalloon); return 0; } }
+		set { unsafe { if (m_pBalloon!=null) Module1.atb(m_pBalloon,value); } }
 	}
 
 	public bool CloseButtonVisible	//气球提示内关闭按钮是否显示
 	{
 		// A missing balloon reports the close button as hidden rather than throwing.
-		get{ unsafe { return m_pBalloon!=null?(Module1.atd((GSBalloonEx*)(void*)m_pBalloon) ? true:false):false; }}
-		set{ unsafe { if (m_pBalloon!=null) Module1.atc((GSBalloonEx*)(void*)m_pBalloon,value);} }
+		get{ unsafe { return m_pBalloon!=null ? Module1.atd(m_pBalloon) : false; }}
+		set{ unsafe { if (m_pBalloon!=null) Module1.atc(m_pBalloon,value);} }
 	}
 
 	/// <summary>
@@ -87,14 +87,14 @@ public partial class GSOBalloonEx:IDisposable{
 	/// </summary>
 	public void HideBalloon()	//隐藏气球提示
 	{
-		unsafe { if (m_pBalloon!=null) Module1.ate((GSBalloonEx*)(void*)m_pBalloon);}
+		unsafe { if (m_pBalloon!=null) Module1.ate(m_pBalloon);}
 	}
 
 	public bool IsVisible()	//判断气球提示是否可见
 	{
 		// The native window handle is read from byte offset 32 of the native balloon object;
 		// changing that layout breaks this check. Returns false when no balloon exists.
-		unsafe { return m_pBalloon!=null ? (Module1.IsWindowVisible((*(Int32*)((byte*)((GSBalloonEx*)(void*)m_pBalloon)+32))) == 0 ? false:true):false; }
+		unsafe { return m_pBalloon!=null ? Module1.IsWindowVisible(*(Int32*)((byte*)m_pBalloon+32)) != 0 : false; }
 	}
 
 	/// <summary>
@@ -151,39 +151,39 @@ public partial class GSOBalloonEx:IDisposable{
 
 	public void SetCloseButtonColor(System.Drawing.Color color)
 	{
-		unsafe { if (m_pBalloon!=null) Module1.atk((GSBalloonEx*)(void*)m_pBalloon, ToColorref(color)); }
+		unsafe { if (m_pBalloon!=null) Module1.atk(m_pBalloon, ToColorref(color)); }
 	}
 
 	public void SetShadow(Int32 nOffsetX, Int32 nOffsetY, byte nDarkenPercent, 
 		[MarshalAs(UnmanagedType.U1)]bool bGradient, Int32 nDepthX, Int32 nDepthY)
 	{
 		// The flag is passed to native code as 1 or 0, not as a managed bool.
-		unsafe { if (m_pBalloon!=null) Module1.atn((GSBalloonEx*)(void*)m_pBalloon,nOffsetX,nOffsetY,nDarkenPercent,bGradient ? 1 :0,nDepthX,nDepthY); }
+		unsafe { if (m_pBalloon!=null) Module1.atn(m_pBalloon,nOffsetX,nOffsetY,nDarkenPercent,bGradient ? 1 :0,nDepthX,nDepthY); }
 	}
 
 	public void SetBorder(Color color,Int32 nWidth,Int32 nHeight)
 	{
-		unsafe { if (m_pBalloon!=null) Module1.atj((GSBalloonEx*)(void*)m_pBalloon,ToColorref(color),nWidth,nHeight);}
+		unsafe { if (m_pBalloon!=null) Module1.atj(m_pBalloon,ToColorref(color),nWidth,nHeight);}
 	}
 
 	public unsafe void SetSize(EnumSizeIndexEx eSizeIndex, Int32 nValue)
 	{
-		unsafe { if (m_pBalloon!=null) Module1.atm((GSBalloonEx*)(void*)m_pBalloon,(int)eSizeIndex,nValue); }
+		unsafe { if (m_pBalloon!=null) Module1.atm(m_pBalloon,(int)eSizeIndex,nValue); }
 	}
 
 	public unsafe Int32 GetSize(EnumSizeIndexEx eSizeIndex)
 	{
-		return m_pBalloon!=null ? Module1.atl((GSBalloonEx*)(void*)m_pBalloon,(int)eSizeIndex):0;
+		return m_pBalloon!=null ? Module1.atl(m_pBalloon,(int)eSizeIndex):0;
 	}
 
 	public void SetColorBkType(EnumBkColorTypeEx eType)
 	{
-		unsafe { if (m_pBalloon!=null) Module1.ath((GSBalloonEx*)(void*)m_pBalloon,(int)eType); }
+		unsafe { if (m_pBalloon!=null) Module1.ath(m_pBalloon,(int)eType); }
 	}
 
 	public void SetColorBk(Color clrBegin, Color clrMid, Color clrEnd)
 	{
-		unsafe { if (m_pBalloon!=null) Module1.atg((GSBalloonEx*)(void*)m_pBalloon, ToColorref(clrBegin), ToColorref(clrMid), ToColorref(clrEnd)); }
+		unsafe { if (m_pBalloon!=null) Module1.atg(m_pBalloon, ToColorref(clrBegin), ToColorref(clrMid), ToColorref(clrEnd)); }
 	}
 	
 	/// <summary>
@@ -194,19 +194,19 @@ public partial class GSOBalloonEx:IDisposable{
 	{
 		// Effect values are passed unchanged, so the hex values of EnumBkEffectEx must match what
 		// the native side expects.
-		unsafe { if (m_pBalloon!=null) Module1.atf((GSBalloonEx*)(void*)m_pBalloon,(System.UInt32)eEffect,nGranularity); }
+		unsafe { if (m_pBalloon!=null) Module1.atf(m_pBalloon,(System.UInt32)eEffect,nGranularity); }
 	}
 
 	public void SetDirection(EnumDirectionEx eDirection)
 	{
 		// Direction values encode the edge in the high nibble and the position in the low one, for
 		// example 0x21 is left edge, bottom.
-		unsafe { if (m_pBalloon!=null) Module1.ati((GSBalloonEx*)(void*)m_pBalloon,(System.UInt32)eDirection); }
+		unsafe { if (m_pBalloon!=null) Module1.ati(m_pBalloon,(System.UInt32)eDirection); }
 	}
 
 	public void Refresh()
 	{
-		unsafe { if (m_pBalloon!=null) Module1.asz((GSBalloonEx*)(void*)m_pBalloon); }
+		unsafe { if (m_pBalloon!=null) Module1.asz(m_pBalloon); }
 	}
 
 	/// <summary>
