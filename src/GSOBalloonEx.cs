@@ -214,12 +214,11 @@ public partial class GSOBalloonEx:IDisposable{
 	/// becomes 0x000000FF.
 	/// </summary>
 	internal uint ToColorref(System.Drawing.Color color){
-		int Color = color.ToArgb();
-		int Red = (Color >> 16) & 0xFF;
-		int Blue = (Color << 16) & 0xFF0000;
-		int Green = Color & 0xFF00;
-		int _color = Red | Blue | Green;
-		return (uint)_color;
+		int nArgb = color.ToArgb();
+		int nRed = (nArgb >> 16) & 0xFF;
+		int nBlue = (nArgb << 16) & 0xFF0000;
+		int nGreen = nArgb & 0xFF00;
+		return (uint)(nRed | nBlue | nGreen);
 	}
 
 	/// <summary>
