@@ -237,7 +237,7 @@ public partial class GSOBalloonEx:IDisposable{
 	/// </summary>
 	internal String ToDefaultString(String str)
 	{
-		Encoding ecUtf8 = Encoding.GetEncoding(65001);
+		Encoding ecUtf8 = Encoding.UTF8;
 		Encoding ecDefault = Encoding.Default;
 		return ecDefault.GetString(Encoding.Convert(ecUtf8,ecDefault,ecUtf8.GetBytes(str)));
 	}
